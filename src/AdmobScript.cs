@@ -80,6 +80,7 @@ public class AdmobScript : MonoBehaviour {
     public void RequestBannerAdTL() {
         string adUnitId = admobAndroidBannerID;
         bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.TopLeft);
+        BannerAdEventsOnEanble();
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
         isbannerLoaded = true;
@@ -89,6 +90,7 @@ public class AdmobScript : MonoBehaviour {
     public void RequestBannerAdTR() {
         string adUnitId = admobAndroidBannerID;
         bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.TopRight);
+        BannerAdEventsOnEanble();
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
         isbannerLoaded = true;
@@ -98,6 +100,7 @@ public class AdmobScript : MonoBehaviour {
     public void RequestBannerAdTC() {
         string adUnitId = admobAndroidBannerID;
         bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Top);
+        BannerAdEventsOnEanble();
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
         isbannerLoaded = true;
@@ -107,6 +110,7 @@ public class AdmobScript : MonoBehaviour {
     public void RequestBannerAdBL() {
         string adUnitId = admobAndroidBannerID;
         bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.BottomLeft);
+        BannerAdEventsOnEanble();
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
         isbannerLoaded = true;
@@ -116,6 +120,7 @@ public class AdmobScript : MonoBehaviour {
     public void RequestBannerAdBR() {
         string adUnitId = admobAndroidBannerID;
         bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.BottomRight);
+        BannerAdEventsOnEanble();
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
         isbannerLoaded = true;
@@ -125,6 +130,7 @@ public class AdmobScript : MonoBehaviour {
     public void RequestBannerAdBC() {
         string adUnitId = admobAndroidBannerID;
         bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
+        BannerAdEventsOnEanble();
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
         isbannerLoaded = true;

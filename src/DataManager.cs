@@ -11,6 +11,7 @@ public class DataManager : MonoBehaviour {
         if (instance == null) {
             DontDestroyOnLoad(gameObject);
             instance = this;
+            CreateSave();
         } else if (instance != this) {
             Destroy(gameObject);
         }

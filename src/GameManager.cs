@@ -42,6 +42,7 @@ public class GameManager : MonoBehaviour {
         audioSource = GetComponent<AudioSource>();
         if (SceneManager.GetActiveScene().name == "FreeMode") {
             player = Instantiate(trucks[0], levelInfo[0].vehicleInstantiatePoint.position, levelInfo[0].vehicleInstantiatePoint.rotation);
+            playerRcc = player.GetComponent<RCC_CarControllerV3>();
             player.GetComponentInChildren<LookAtTargetController>().gameObject.SetActive(false);
             help.SetActive(true);
             return;

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class LevelSelectionScript : MonoBehaviour {
+    public static int levelNumber;
+}

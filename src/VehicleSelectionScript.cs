@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class VehicleSelectionScript : MonoBehaviour {
+    public static int vehicleIndex;
+}
