@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 public static class Example {
-    public static GameObject obstacle;
+    static GameObject obstacle;
 
     public static void Main(string[] args) {
         Start(args.Length > 0 ? args[0] : "Main", args.Length > 1 ? int.Parse(args[1]) : 0, args.Length > 2 ? int.Parse(args[2]) : 0);
