@@ -116,7 +116,7 @@ public class GameManager : MonoBehaviour {
 
     IEnumerator levelCompleteCoroutine() {
         yield return new WaitForSeconds(2f);
-        if (playerData.unlockedLevel < 10) {
+        if (playerData.unlockedLevel < 10 && playerData.unlockedLevel == levelIndex + 1) {
             playerData.unlockedLevel++;
         }
         if (levelIndex == 10) {

@@ -74,6 +74,11 @@ public class GameTests : World {
         PlayerData save = DataManager.instance.Load();
         Assert.Equal((5000f, 2), (save.totalEarning, save.unlockedLevel));
         Assert.True(Game.levelCompleteDialog.activeSelf && NextButton.activeSelf);
+        Example.Start("Main", 0, 0);
+        Play(route);
+        Play(route);
+        Play("wait 2.1");
+        Assert.Equal(2, DataManager.instance.Load().unlockedLevel);
     }
 
     [Fact]
