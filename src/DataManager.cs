@@ -31,8 +31,7 @@ public class DataManager : MonoBehaviour {
 
     public PlayerData Load() {
         if (File.Exists(path)) {
-            PlayerData data = JsonUtility.FromJson<PlayerData>(File.ReadAllText(path));
-            return data;
+            return JsonUtility.FromJson<PlayerData>(File.ReadAllText(path));
         }
         Debug.Log("No file is Saved");
         return null;
