@@ -145,7 +145,7 @@ public class GameManager : MonoBehaviour {
         levelInfo[levelIndex].startingPath[count].transform.position = player.GetComponent<TriggerController>().materialInstantiatePoint.position;
         levelInfo[levelIndex].startingPath[count].transform.SetParent(player.transform);
         Instantiate(smokePuffparticles, player.GetComponent<TriggerController>().materialInstantiatePoint.position, Quaternion.identity);
-        levelInfo[levelIndex].startingPath[count].gameObject.SetActive(true);
+        levelInfo[levelIndex].startingPath[count].SetActive(true);
         count = -1;
         NextPickUp();
     }
